@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace GeomProxy
+{
+     /// <summary>
+     /// Holds a non-owning native view pointer and never frees it.
+     /// </summary>
+     public class ViewAdapterManaged : IDisposable
+     {
+         private unsafe KC.ViewBase *m_pView;
+
+         /// <summary>
+         /// The int is cast straight to a pointer, so it must carry a full native address.
+         /// </summary>
+         public unsafe ViewAdapterManaged(int pAdaptor)
+         {
+             m_pView = (KC.ViewBase *)pAdaptor;
+         }
+
+         public unsafe ViewAdapterManaged()
+         {
+             m_pView = null;
+         }
+
+         public unsafe KC.ViewBase* GetNative()
+         {
+             return m_pView;
+         }
+
+         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+         {
+         }
+
+         public void Dispose()
+         {
+             this.Dispose(true);
+             GC.SuppressFinalize(this);
+         }
+     }
+}
