@@ -84,11 +84,27 @@ namespace GeomProxy
                 KC.Exports.kce_Model_setCurrentSection(pModel, section);
          }
 
+         public unsafe void SetCurrentSection(SectionNet section)
+         {
+             KC.Model* pModel = m_pModel;
+             if (pModel != null)
+                KC.Exports.kce_Model_setCurrentSection(pModel, section == null ? null : section.GetSceneItem());
+         }
+
          public unsafe void ResetCurrentSection()
          {
              KC.Model* pModel = m_pModel;
              if (pModel != null)
                  KC.Exports.kce_Model_resetCurrentSection(pModel, 0);
+         }
+
+         public unsafe int FindSection(SectionNet section, [MarshalAs(UnmanagedType.U1)]bool flag)
+         {
+             KC.Model* pModel = m_pModel;
+             if (pModel != null)
+                 return KC.Exports.kce_Model_findSection(pModel, section.GetSceneItem(), flag);
+             else
+                 return -1;
          }
 
          public unsafe SceneItemManaged GetItem(int iItemIdx)
@@ -139,6 +155,18 @@ namespace GeomProxy
          {
              if (m_pModel != null && !pItem.IsEmpty())
                 KC.Exports.kce_Model_joinToCurrent(m_pModel, pItem.GetSceneItem(), bNewItem);
+         }
+
+         public unsafe SectionNet AddReplica(SectionNet section)
+         {
+             KC.Model* pModel = m_pModel;
+             if (pModel != null)
+             {
+                 KC.SceneItem* pReplica = KC.Exports.kce_Model_addReplica(pModel, section.GetSceneItem());
+                 if (pReplica != null)
+                     return new SectionNet(pReplica);
+             }
+             return null;
          }
 
          public static ModelNet GetModel()

@@ -28,6 +28,13 @@ namespace GeomProxy
              return m_pView;
          }
 
+         public unsafe CWnd* GetEditorWnd()
+         {
+             if (m_pView != null)
+                 return KC.Exports.kce_ViewBase_getEditorWnd(m_pView);
+             return null;
+         }
+
          protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
          {
          }
