@@ -21,4 +21,23 @@ unsafe
 
     bool replicated = new ModelEditorManaged().Replicate(model.GetCurrentSection(), model);
     Console.WriteLine($"replicated: {replicated}, sections: {model.GetSectionsCount()}, modified: {KC.Host.IsModified(pModel)}");
+
+    CWnd* pWnd = EditorWindow.Create();
+    ModelEditorManaged editor = new ModelEditorManaged();
+    editor.Init(new ViewAdapterManaged((int)KC.Host.NewView(pWnd)));
+    editor.AttachModel(model);
+    editor.SelectionChanged(model.GetItem(2));
+    Report("item 2");
+    editor.SelectionChanged(null);
+    Report("no item");
+
+    void Report(string given)
+    {
+        var (msg, wParam, lParam) = EditorWindow.Messages(pWnd)[^1];
+        int index = 0;
+        while (model.GetItem(index).GetSceneItem() != (KC.SceneItem*)lParam)
+            index++;
+        Console.WriteLine($"selection changed ({given}): the editor got message {msg}, wParam {wParam}, item {index};"
+            + $" current section now {model.FindSection(model.GetCurrentSection(), false)}");
+    }
 }

@@ -5,13 +5,13 @@ namespace GeomProxy.Tests;
 /// <summary>
 /// The model jobs, over a model of the kernel stand-in: two sections and an item under the first.
 /// </summary>
-public unsafe class ModelNetTests
+public unsafe partial class ModelTests
 {
     readonly KC.Model* m_pModel = KC.Host.NewModel();
     readonly KC.SceneItem* m_pFirst, m_pSecond, m_pItem;
     readonly ModelNet m_model = new ModelNet();
 
-    public ModelNetTests()
+    public ModelTests()
     {
         m_pFirst = KC.Host.AddItem(m_pModel, true, null);
         m_pSecond = KC.Host.AddItem(m_pModel, true, null);
@@ -207,11 +207,10 @@ public unsafe class ModelNetTests
     [Fact]
     public void ViewAdapter()
     {
-        CWnd editor;
-        KC.ViewBase* pView = KC.Host.NewView(&editor);
+        KC.ViewBase* pView = KC.Host.NewView(m_pWnd);
         ViewAdapterManaged view = new ViewAdapterManaged((int)pView);
         Assert.True(view.GetNative() == pView);
-        Assert.True(view.GetEditorWnd() == &editor);
+        Assert.True(view.GetEditorWnd() == m_pWnd);
         Assert.True(new ViewAdapterManaged().GetEditorWnd() == null);
     }
 }
