@@ -1,4 +1,4 @@
-using System;
+using System.Runtime.InteropServices;
 
 namespace GeomProxy
 {
@@ -14,7 +14,7 @@ namespace GeomProxy
             SetSceneItem(pSection);
         }
 
-        private unsafe void RotateBy(double angle, int axis, bool local)
+        private unsafe void RotateBy(double angle, int axis, [MarshalAs(UnmanagedType.U1)]bool local)
         {
             if (!IsEmpty())
                 KC.Exports.kce_C3DSection_rotateBy(m_pSceneItem, angle, axis, local);
