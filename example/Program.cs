@@ -24,7 +24,7 @@ unsafe
 
     CWnd* pWnd = EditorWindow.Create();
     ModelEditorManaged editor = new ModelEditorManaged();
-    editor.Init(new ViewAdapterManaged((int)KC.Host.NewView(pWnd)));
+    editor.Init(new ViewAdapterManaged((IntPtr)KC.Host.NewView(pWnd)));
     editor.AttachModel(model);
     editor.SelectionChanged(model.GetItem(2));
     Report("item 2");

@@ -11,9 +11,9 @@ namespace GeomProxy
          private unsafe KC.ViewBase *m_pView;
 
          /// <summary>
-         /// The int is cast straight to a pointer, so it must carry a full native address.
+         /// The IntPtr is cast straight to a pointer, so it carries a full native address.
          /// </summary>
-         public unsafe ViewAdapterManaged(int pAdaptor)
+         public unsafe ViewAdapterManaged(IntPtr pAdaptor)
          {
              m_pView = (KC.ViewBase *)pAdaptor;
          }

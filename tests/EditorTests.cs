@@ -12,7 +12,7 @@ public unsafe partial class ModelTests
     ModelEditorManaged Editor()
     {
         ModelEditorManaged editor = new ModelEditorManaged();
-        editor.Init(new ViewAdapterManaged((int)KC.Host.NewView(m_pWnd)));
+        editor.Init(new ViewAdapterManaged((IntPtr)KC.Host.NewView(m_pWnd)));
         editor.AttachModel(m_model);
         return editor;
     }
@@ -37,7 +37,7 @@ public unsafe partial class ModelTests
     public void InitWithAViewWithoutAnEditorKeepsThePrevious()
     {
         ModelEditorManaged editor = Editor();
-        editor.Init(new ViewAdapterManaged((int)KC.Host.NewView(null)));
+        editor.Init(new ViewAdapterManaged((IntPtr)KC.Host.NewView(null)));
         editor.SelectionChanged(new SceneItemManaged(m_pItem));
         Assert.Single(EditorWindow.Messages(m_pWnd));
     }

@@ -208,9 +208,12 @@ public unsafe partial class ModelTests
     public void ViewAdapter()
     {
         KC.ViewBase* pView = KC.Host.NewView(m_pWnd);
-        ViewAdapterManaged view = new ViewAdapterManaged((int)pView);
+        ViewAdapterManaged view = new ViewAdapterManaged((IntPtr)pView);
         Assert.True(view.GetNative() == pView);
         Assert.True(view.GetEditorWnd() == m_pWnd);
         Assert.True(new ViewAdapterManaged().GetEditorWnd() == null);
+        // A view above 4 GB keeps its whole address.
+        KC.ViewBase* pHigh = (KC.ViewBase*)0x100000010;
+        Assert.True(new ViewAdapterManaged((IntPtr)pHigh).GetNative() == pHigh);
     }
 }
