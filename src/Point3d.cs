@@ -31,16 +31,16 @@ namespace GeomProxy
          /// </summary>
          public unsafe void CopyTo(DIVect* v)
          {
-             *(double*)v = (double)X;
-             *(double*)((IntPtr)v + 8) = (double)Y;
-             *(double*)((IntPtr)v + 16) = (double)Z;
+             *(double*)v = X;
+             *(double*)((IntPtr)v + 8) = Y;
+             *(double*)((IntPtr)v + 16) = Z;
          }
 
          public unsafe void CopyTo(DIPoint* pt)
          {
-             *(double*)pt = (double)X;
-             *(double*)((IntPtr)pt + 8) = (double)Y;
-             *(double*)((IntPtr)pt + 16) = (double)Z;
+             *(double*)pt = X;
+             *(double*)((IntPtr)pt + 8) = Y;
+             *(double*)((IntPtr)pt + 16) = Z;
          }
      }
 
