@@ -11,7 +11,7 @@ namespace GeomProxy
          private ModelNet m_model;
          private string m_name;
          private Point3d m_sectionOrigin;
-         private double g_tol;
+         private double m_tol;
          private bool m_useBSplines;
 
          public StdShapeBuilderManaged(ModelNet model, [MarshalAs(UnmanagedType.U1)] bool useBSplines)
@@ -20,7 +20,7 @@ namespace GeomProxy
             m_name = "";
             // Sizes must exceed this tolerance, so zero, negatives and values of 1e-8 or less are
             // rejected.
-            g_tol = 1e-8;
+            m_tol = 1e-8;
             m_useBSplines = useBSplines;
          }
 
@@ -44,11 +44,10 @@ namespace GeomProxy
 
         public void CheckCylinderParams(double radius, double height, int geomResolution)
         {
-            double tol = g_tol;
             // Checks run in order, so only the first failing parameter is reported.
-            if (radius <= tol)
+            if (radius <= m_tol)
                 throw new CheckParamsException("Circle radius should be positive value");
-            if (height <= tol)
+            if (height <= m_tol)
                 throw new CheckParamsException("Circle height should be positive value");
             // Accepts 1 to 10000 inclusive, so 0 and 10001 throw.
             if (geomResolution <= 0 || geomResolution > 10000)
@@ -62,10 +61,9 @@ namespace GeomProxy
 
         public void CheckConeParams(double baseRadius, double height, int geomResolution)
         {
-            double tol = g_tol;
-            if (baseRadius <= tol)
+            if (baseRadius <= m_tol)
                 throw new CheckParamsException("Cone base radius should be positive value");
-            if (height <= tol)
+            if (height <= m_tol)
                 throw new CheckParamsException("Cone height should be positive value");
             if (geomResolution <= 0 || geomResolution > 10000)
                 throw new CheckParamsException("Resolution must be between 1 and 10000");
@@ -78,12 +76,11 @@ namespace GeomProxy
 
         public void CheckDiskParams(double innerRadius, double outerRadius, int geomResolution)
         {
-            double tol = g_tol;
             // Both radii are only checked to be positive; the inner radius is not compared with
             // the outer one.
-            if (innerRadius <= tol)
+            if (innerRadius <= m_tol)
                 throw new CheckParamsException("Disk inner radius should be positive value");
-            if (outerRadius <= tol)
+            if (outerRadius <= m_tol)
                 throw new CheckParamsException("Disk outer radius should be positive value");
             if (geomResolution <= 0 || geomResolution > 10000)
                 throw new CheckParamsException("Resolution must be between 1 and 10000");
@@ -96,8 +93,7 @@ namespace GeomProxy
 
         public void CheckSphereParams(double radius, int geomResolution)
         {
-            double tol = g_tol;
-            if (radius <= tol)
+            if (radius <= m_tol)
                 throw new CheckParamsException("Sphere radius should be positive value");
             if (geomResolution <= 0 || geomResolution > 10000)
                 throw new CheckParamsException("Resolution must be between 1 and 10000");
@@ -105,12 +101,11 @@ namespace GeomProxy
 
         public void CheckBoxParams(double width, double height, double length)
         {
-            double tol = g_tol;
-            if (width <= tol)
+            if (width <= m_tol)
                 throw new CheckParamsException("Box width should be positive value");
-            if (height <= tol)
+            if (height <= m_tol)
                 throw new CheckParamsException("Box height should be positive value");
-            if (length <= tol)
+            if (length <= m_tol)
                 throw new CheckParamsException("Box length should be positive value");
         }
 
@@ -121,11 +116,10 @@ namespace GeomProxy
 
         public void CheckTorusParams(double radius, double radiusTube, int geomResolution)
         {
-            double tol = g_tol;
             // Only positivity is checked; the tube radius is not compared with the main radius.
-            if (radius <= tol)
+            if (radius <= m_tol)
                 throw new CheckParamsException("Torus radius should be positive value");
-            if (radiusTube <= tol)
+            if (radiusTube <= m_tol)
                 throw new CheckParamsException("Torus tube radius should be positive value");
             if (geomResolution <= 0 || geomResolution > 10000)
                 throw new CheckParamsException("Resolution must be between 1 and 10000");
@@ -133,18 +127,16 @@ namespace GeomProxy
 
         public void CheckCircleParams(double radius)
         {
-            double tol = g_tol;
-            if (radius <= tol)
+            if (radius <= m_tol)
                 throw new CheckParamsException("Circle radius should be positive value");
         }
 
         public void CheckEllipseParams(double bigRadius, double smallRadius)
         {
-            double tol = g_tol;
             // Each radius is only checked to be positive, not against the other.
-            if (bigRadius <= tol)
+            if (bigRadius <= m_tol)
                 throw new CheckParamsException("Ellipse big radius should be positive value");
-            if (smallRadius <= tol)
+            if (smallRadius <= m_tol)
                 throw new CheckParamsException("Ellipse small radius should be positive value");
         }
 
