@@ -65,21 +65,20 @@ namespace GeomProxy
                 // off it before the editor is told.
                 if (itemManaged == null)
                 {
-                    ModelNet pModel = m_model;
-                    if (pModel == null)
+                    if (m_model == null)
                         return;
-                    SectionNet pCurrentSection = pModel.GetCurrentSection();
-                    pItem = pCurrentSection.GetSceneItem();
+                    SectionNet currentSection = m_model.GetCurrentSection();
+                    pItem = currentSection.GetSceneItem();
                     if (pItem == null)
                         return;
                     if (m_model.GetSectionsCount() > 1)
                     {
                         // Moves to section 1 when the current one is first, else to 0, so the
                         // current selection always moves to a different section.
-                        int iNewCurrent = (m_model.FindSection(pCurrentSection, false) == 0) ? 1 : 0; 
+                        int iNewCurrent = (m_model.FindSection(currentSection, false) == 0) ? 1 : 0; 
                         m_model.SetCurrentSection(iNewCurrent);
                     } else 
-                        m_model.SetCurrentSection((SectionNet)null);
+                        m_model.SetCurrentSection(null);
                 }
                 else
                 {
