@@ -151,10 +151,10 @@ namespace GeomProxy
                 KC.Exports.kce_Model_detach(m_pModel, aItem.GetSceneItem());
          }
 
-         public unsafe void JoinToCurrent(SceneItemManaged pItem, [MarshalAs(UnmanagedType.U1)]bool bNewItem)
+         public unsafe void JoinToCurrent(SceneItemManaged aItem, [MarshalAs(UnmanagedType.U1)]bool bNewItem)
          {
-             if (m_pModel != null && !pItem.IsEmpty())
-                KC.Exports.kce_Model_joinToCurrent(m_pModel, pItem.GetSceneItem(), bNewItem);
+             if (m_pModel != null && !aItem.IsEmpty())
+                KC.Exports.kce_Model_joinToCurrent(m_pModel, aItem.GetSceneItem(), bNewItem);
          }
 
          public unsafe SectionNet AddReplica(SectionNet section)
