@@ -3,7 +3,8 @@ using GeomProxy;
 namespace GeomProxy.Tests;
 
 /// <summary>
-/// The editor window jobs, over ModelTests' model and an editor window of the stand-in.
+/// Tests of ModelEditorManaged's editor window, over ModelTests' model and an editor window of
+/// the stand-in.
 /// </summary>
 public unsafe partial class ModelTests
 {

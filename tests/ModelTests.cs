@@ -3,7 +3,8 @@ using GeomProxy;
 namespace GeomProxy.Tests;
 
 /// <summary>
-/// The model jobs, over a model of the kernel stand-in: two sections and an item under the first.
+/// Tests of the model, its scene items and views, over a model of the kernel stand-in: two sections
+/// and an item under the first.
 /// </summary>
 public unsafe partial class ModelTests
 {
